@@ -45,11 +45,23 @@ public class SignInTest
     }
 
     [Test]
-    public void FailedSignInGoesToMessagebox()
+    public void FailedSignInEndsOnMessagebox()
     {
         StringAssert.EndsWith("/WebMessagebox.aspx?MessageStr=0", new Site().SignIn("admin", ""));
-        StringAssert.EndsWith("/WebMessagebox.aspx?MessageStr=0", new Site().SignIn("admin", "wrong"));
+        Site vSite = new Site();
+        StringAssert.EndsWith("/WebMessagebox.aspx?MessageStr=0", vSite.SignIn("admin", "wrong"));
+        StringAssert.Contains("用户名或密码错误!", vSite.Get(vSite.mLocation));
         Site.Sql("REPLACE INTO ManageAdmin (AdminId, pwd, CoNo, class_id, unpass) VALUES ('frozen', '173170061120226254157031135094128091233083063175', 1, '01', 1)");
-        StringAssert.EndsWith("/WebMessagebox.aspx?MessageStr=1", new Site().SignIn("frozen", "admin123"));
+        StringAssert.EndsWith("/WebMessagebox.aspx?MessageStr=1", vSite.SignIn("frozen", "admin123"));
+        StringAssert.Contains("用户帐号冻结", vSite.Get(vSite.mLocation));
+    }
+
+    [Test]
+    public void SignOutDeletesSessionInfo()
+    {
+        Site vSite = new Site();
+        vSite.SignIn("admin", "admin123");
+        StringAssert.Contains("WLogin.aspx", vSite.Get("MainLogout.aspx"));
+        Assert.IsNull(Site.Sql("SELECT IdValue FROM SessionInfo WHERE SessionID = ?", vSite.SessionId()));
     }
 }

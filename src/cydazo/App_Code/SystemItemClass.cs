@@ -37,4 +37,13 @@ public class SystemItemClass
         myCommand.ExecuteNonQuery();
         return "ok";
     }
+
+    // The session is already cleared when this is called; its ID stays for this request.
+    public void DelSessionInfo(Page vPage, string vIdName, OleDbConnection vConnection)
+    {
+        OleDbCommand myCommand = new OleDbCommand("DELETE FROM SessionInfo WHERE SessionID = ? AND IdName = ?", vConnection);
+        myCommand.Parameters.AddWithValue("@SessionID", vPage.Session.SessionID);
+        myCommand.Parameters.AddWithValue("@IdName", vIdName);
+        myCommand.ExecuteNonQuery();
+    }
 }
