@@ -21,24 +21,31 @@ public class Site
         return Send(vPage, null);
     }
 
-    // A postback of vPage: its hidden state fields sent back with the given ones.
+    // A postback of vPage: its inputs sent back as a browser does, with the given fields.
     public string Post(string vPage, params string[] vFields)
     {
-        StringBuilder vBody = new StringBuilder();
-        foreach (Match m in Regex.Matches(Get(vPage), "name=\"(__[A-Z]+)\"[^>]*value=\"([^\"]*)\""))
+        Hashtable vForm = new Hashtable();
+        foreach (Match m in Regex.Matches(Get(vPage), "<input[^>]*>"))
         {
-            vBody.Append(m.Groups[1].Value + "=" + HttpUtility.UrlEncode(m.Groups[2].Value) + "&");
+            Match vName = Regex.Match(m.Value, "name=\"([^\"]*)\""), vValue = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+            if (vName.Success)
+                vForm[vName.Groups[1].Value] = HttpUtility.HtmlDecode(vValue.Groups[1].Value);
         }
         for (int i = 0; i < vFields.Length; i += 2)
         {
-            vBody.Append(vFields[i] + "=" + HttpUtility.UrlEncode(vFields[i + 1]) + "&");
+            vForm[vFields[i]] = vFields[i + 1];
+        }
+        StringBuilder vBody = new StringBuilder();
+        foreach (DictionaryEntry d in vForm)
+        {
+            vBody.Append(d.Key + "=" + HttpUtility.UrlEncode((string)d.Value) + "&");
         }
         return Send(vPage, vBody.ToString());
     }
 
     public string SignIn(string vId, string vPassword)
     {
-        Post("WLogin.aspx", "TxtUsername", vId, "TxtPassword", vPassword, "CmdLongin", "x");
+        Post("WLogin.aspx", "TxtUsername", vId, "TxtPassword", vPassword);
         return mLocation;
     }
 

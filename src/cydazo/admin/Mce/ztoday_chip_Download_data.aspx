@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="ztoday_chip_Download_data.aspx.cs" Inherits="adminZ_Mce_ztoday_chip_Download_Data" %>
