@@ -73,4 +73,45 @@ public class ChipTest
             Site.Sql("UPDATE ManageAdmin SET AdminLevel = 0 WHERE AdminId = 'admin'");
         }
     }
+
+    [Test]
+    public void EditPageShowsChipAndTypesOfItsClass()
+    {
+        string vId = AddChip("D3Win", "CoNo = 1, class_id = '0101', TmClassId = '30', TmTypeId = '302', UserId = 'u05'");
+        string vPage = SignedIn().Get("admin_EditChip.aspx?ChipId=" + vId);
+        StringAssert.Contains("u05", vPage);
+        StringAssert.Contains("value=\"10.00\"", vPage);
+        StringAssert.Contains("<option value=\"301\">直选</option>", vPage);
+        StringAssert.Contains("<option selected=\"selected\" value=\"302\">组选</option>", vPage);
+    }
+
+    [Test]
+    public void SavingChangesChipAndKeepsOldValuesOnFirstEdit()
+    {
+        string vId = AddChip("P3Win", "CoNo = 1, class_id = '0101', TmClassId = '40', TmTypeId = '401', tmnoValue = 'v1'");
+        Site vSite = SignedIn();
+        string vPage = "admin_EditChip.aspx?ChipId=" + vId;
+        StringAssert.StartsWith("<script>this.parent.EChipOver();</script>", vSite.Post(vPage, "SelectTm", "402", "Txttmwinje", "25"));
+        StringAssert.Contains("\t402\t\t小\t\t25.00\t2\t", vSite.Get("ztoday_chip_Download_data.aspx?Sysid=" + (int.Parse(vId) - 1)));
+        Assert.AreEqual("10.00/2.000/v1", Site.Sql("SELECT validate FROM P3Win WHERE sysid = ?", vId));
+        vSite.Post(vPage, "Txttmwinje", "30");
+        Assert.AreEqual("10.00/2.000/v1", Site.Sql("SELECT validate FROM P3Win WHERE sysid = ? AND tmje = 30", vId));
+    }
+
+    [Test]
+    public void EditPageRefusesUnknownChipAndAdminWithoutEditChip()
+    {
+        string vPage = SignedIn().Get("admin_EditChip.aspx?ChipId=999999");
+        StringAssert.Contains("無註單號!", vPage);
+        StringAssert.DoesNotContain("ButData", vPage);
+        Site.Sql("UPDATE ManageAdmin SET EditChip = 0 WHERE AdminId = 'admin'");
+        try
+        {
+            StringAssert.StartsWith("<script>history.back()</script>", SignedIn().Get("admin_EditChip.aspx?ChipId=1"));
+        }
+        finally
+        {
+            Site.Sql("UPDATE ManageAdmin SET EditChip = 1 WHERE AdminId = 'admin'");
+        }
+    }
 }
