@@ -22,6 +22,7 @@ stop:
 	-kill $$(cat run/fastcgi.pid)
 
 test: build db
+	mkdir -p run
 	mcs -target:library -pkg:nunit -r:System.Data -r:System.Web -out:run/tests.dll tests/*.cs
 	$(MAKE) run
 	for i in $$(seq 120); do exec 3<>/dev/tcp/127.0.0.1/8080 && printf 'GET $(PAGE) HTTP/1.0\r\n\r\n' >&3 \
