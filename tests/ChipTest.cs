@@ -104,6 +104,7 @@ public class ChipTest
         string vPage = SignedIn().Get("admin_EditChip.aspx?ChipId=999999");
         StringAssert.Contains("無註單號!", vPage);
         StringAssert.DoesNotContain("ButData", vPage);
+        StringAssert.Contains(">999999 &lt; 1<", SignedIn().Get("admin_EditChip.aspx?ChipId=999999%20%3C%201"));
         Site.Sql("UPDATE ManageAdmin SET EditChip = 0 WHERE AdminId = 'admin'");
         try
         {

@@ -69,7 +69,7 @@ public partial class adminZ_Mce_WLogin : System.Web.UI.Page
 
             string vManageLevel = "9003";
             ClsEncrypt vEncrypt = new ClsEncrypt();
-            string vAdminPassWord = vEncrypt.EncryptToNum(vLoginId + vLoginPwd, "01234567", "1");
+            string vAdminPassWord = vEncrypt.EncryptToNum(vLoginId + vLoginPwd, System.Configuration.ConfigurationSettings.AppSettings["EncryptKey"].ToString(), "1");
 
             SystemItemClass myItemClass = new SystemItemClass();
             string myLogin = myItemClass.Manage_Login(this.Page, vLoginId, vAdminPassWord, vManageLevel, myConnection);

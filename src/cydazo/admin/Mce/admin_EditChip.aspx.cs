@@ -41,7 +41,7 @@ public partial class adminZ_Mce_admin_EditChip : System.Web.UI.Page
             return;
         }
 
-        TableTit.Text = Request.QueryString["ChipId"].ToString();
+        TableTit.Text = Server.HtmlEncode(Request.QueryString["ChipId"].ToString());
         if (!this.IsPostBack)
         {
             myConnection.Open();
