@@ -45,8 +45,7 @@ public partial class adminZ_Mce_ztoday_chip_Download_Data : System.Web.UI.Page
             //將下注單找出來
             ImageShow(vXmlNo, vUserid);
             myConnection.Close();
-            String test = String.Join(vBuff_str, (String[])mChipArr.ToArray(typeof(System.String)));
-            Response.Write("GetMessage=" + test);
+            Response.Write("GetMessage=" + String.Join(vBuff_str, (String[])mChipArr.ToArray(typeof(System.String))));
             #endregion
         }
         catch (OleDbException ex)
