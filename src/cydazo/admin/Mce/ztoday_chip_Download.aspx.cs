@@ -17,8 +17,7 @@ public partial class adminZ_Mce_ztoday_chip_Download : System.Web.UI.Page
     {
         try
         {
-            string Pgc = Application["MyShowPageRowNumber"].ToString();
-            PageRow = int.Parse(Pgc);
+            PageRow = int.Parse(Application["MyShowPageRowNumber"].ToString());
             myConnection = new OleDbConnection(Application["MySqlConn"].ToString());
             if (Session["AdminId"] == null)
             {
