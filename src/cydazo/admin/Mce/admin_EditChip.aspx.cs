@@ -52,7 +52,6 @@ public partial class adminZ_Mce_admin_EditChip : System.Web.UI.Page
 
     private void TypeShow(string vChipType, string vTmClassId)
     {
-        string vID = vTmClassId;
         OleDbCommand myCommand = new OleDbCommand();
         switch (vChipType)
         {
@@ -66,7 +65,7 @@ public partial class adminZ_Mce_admin_EditChip : System.Web.UI.Page
                 myCommand.CommandText = "SELECT   TmTypeId, TmTypeName, TmTypeValue    FROM P3Type  WHERE  TmClassId = ? and CoNo=?  ORDER BY sysid  ";
                 break;
         }
-        myCommand.Parameters.AddWithValue("@TmClassId", Convert.ToString(vID));
+        myCommand.Parameters.AddWithValue("@TmClassId", Convert.ToString(vTmClassId));
         myCommand.Parameters.AddWithValue("@CoNo", Convert.ToString(Session["CoNo"]));
 
         myCommand.Connection = myConnection;
@@ -82,7 +81,7 @@ public partial class adminZ_Mce_admin_EditChip : System.Web.UI.Page
             myListItem.Value = myReader["TmTypeId"].ToString();
             SelectTm.Items.Add(myListItem);
 
-            if (vID != "20")
+            if (vTmClassId != "20")
             {
                 TmTypeRateJavaScript += myReader["TmTypeValue"].ToString() + ".";
             }
