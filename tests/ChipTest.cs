@@ -101,10 +101,11 @@ public class ChipTest
     [Test]
     public void EditPageRefusesUnknownChipAndAdminWithoutEditChip()
     {
-        string vPage = SignedIn().Get("admin_EditChip.aspx?ChipId=999999");
+        Site vSite = SignedIn();
+        string vPage = vSite.Get("admin_EditChip.aspx?ChipId=999999");
         StringAssert.Contains("無註單號!", vPage);
         StringAssert.DoesNotContain("ButData", vPage);
-        StringAssert.Contains(">999999 &lt; 1<", SignedIn().Get("admin_EditChip.aspx?ChipId=999999%20%3C%201"));
+        StringAssert.Contains(">999999 &lt; 1<", vSite.Get("admin_EditChip.aspx?ChipId=999999%20%3C%201"));
         Site.Sql("UPDATE ManageAdmin SET EditChip = 0 WHERE AdminId = 'admin'");
         try
         {
